@@ -167,13 +167,13 @@ namespace AutoParsers
                     // The seller cell is expected to read as a name, one separator character, then
                     // the phone in parentheses.
                     int splitIndex = fullNameAndMobile.IndexOf('(');
-                    // For "Name (555)" splitIndex is 5. FullName is "Name", and Mobile is "(555"
-                    // because the closing bracket is dropped. Without a '(' the index is -1 and
+                    // For "Name (555)" splitIndex is 5. FullName is "Name", and Mobile is "555",
+                    // the number between the brackets. Without a '(' the index is -1 and
                     // Substring throws.
                     parsedCar.Owner = new Owner
                     {
                         FullName = fullNameAndMobile.Substring(0, splitIndex - 1),
-                        Mobile = fullNameAndMobile.Substring(splitIndex, fullNameAndMobile.Length - splitIndex - 1)
+                        Mobile = fullNameAndMobile.Substring(splitIndex + 1, fullNameAndMobile.Length - splitIndex - 2)
                     };
 
                     parsedCar.Images = new List<string>();
