@@ -75,10 +75,10 @@ namespace AutoParsers
                             case 6:
                                 // A non-numeric cylinder count is stored as null, so unknown stays
                                 // distinct from zero.
-                                int value = 0;
-                                if (int.TryParse(detValNodes[index].InnerText.Trim(), out value))
+                                int cylinders = 0;
+                                if (int.TryParse(detValNodes[index].InnerText.Trim(), out cylinders))
                                 {
-                                    parsedCar.Cylinders = value;
+                                    parsedCar.Cylinders = cylinders;
                                 }
                                 else
                                 {
@@ -102,10 +102,10 @@ namespace AutoParsers
                                 break;
                             case 12:
                                 // Unlike cylinders, a non-numeric airbag count becomes 0.
-                                int value1 = 0;
-                                if (int.TryParse(detValNodes[index].InnerText.Trim(), out value1))
+                                int airbags = 0;
+                                if (int.TryParse(detValNodes[index].InnerText.Trim(), out airbags))
                                 {
-                                    parsedCar.Airbags = value1;
+                                    parsedCar.Airbags = airbags;
                                 }
                                 else
                                 {
