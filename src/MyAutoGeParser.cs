@@ -46,7 +46,7 @@ namespace AutoParsers
 
                     // When the page has a VIN row, one extra det_val cell sits before the
                     // equipment block, so from index 13 on each lookup is shifted by one.
-                    bool vinCodeAfterClearance = (doc.DocumentNode.InnerText.Contains("VIN კოდი:")) ? true : false;
+                    bool vinCodeAfterClearance = doc.DocumentNode.InnerText.Contains("VIN კოდი:");
                     int index = 0;
                     // Cells are mapped by position, not by label: cell 0 is the model, cell 1 the
                     // year, and so on.
@@ -95,7 +95,7 @@ namespace AutoParsers
                                 parsedCar.Doors = detValNodes[index].InnerText.Trim();
                                 break;
                             case 10:
-                                parsedCar.IsSteeringRight = detValNodes[index].InnerText.Trim() == "მარჯვნივ" ? true : false;
+                                parsedCar.IsSteeringRight = detValNodes[index].InnerText.Trim() == "მარჯვნივ";
                                 break;
                             case 11:
                                 parsedCar.Color = detValNodes[index].InnerText.Trim();
@@ -116,49 +116,49 @@ namespace AutoParsers
                                 // With the shift, the last loop index reads Count, which is out of
                                 // range when the VIN row is present and the list has no spare
                                 // cell.
-                                parsedCar.BrakeForceSystem = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.BrakeForceSystem = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 14:
-                                parsedCar.ElWindow = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.ElWindow = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 15:
-                                parsedCar.AirConditioning = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.AirConditioning = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 16:
-                                parsedCar.ClimateControl = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.ClimateControl = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 17:
-                                parsedCar.LeatherInterior = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.LeatherInterior = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 18:
-                                parsedCar.AluminiumDisks = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.AluminiumDisks = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 19:
-                                parsedCar.GPSNavigation = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.GPSNavigation = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 20:
-                                parsedCar.CentralLocking = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.CentralLocking = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 21:
-                                parsedCar.SunRoof = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.SunRoof = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 22:
-                                parsedCar.Alarm = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.Alarm = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 23:
-                                parsedCar.BoardComputer = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.BoardComputer = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 24:
-                                parsedCar.Hydraulics = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.Hydraulics = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 25:
-                                parsedCar.Heated = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.Heated = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 26:
-                                parsedCar.Parking = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.Parking = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                             case 27:
-                                parsedCar.Turbo = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus") ? true : false;
+                                parsedCar.Turbo = detValNodes[index + (vinCodeAfterClearance ? 1 : 0)].InnerHtml.Contains("plus");
                                 break;
                         }
                     }
